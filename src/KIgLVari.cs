@@ -69,6 +69,7 @@ namespace KIgLVariBD
           // Each call builds a new channel for the service. The previous channel is not closed
           // here.
           com = new ServiceWrapper<ServiceReference.IKIgLVariWCF>(valueA, valueB).Channel;
+          ((ICommunicationObject)com).Faulted += OnChannelFaulted;
       }
       
       public object AS_ApplyUpdates(string ProviderName, object Delta, int MaxErrors, out int ErrorCount, ref object OwnerData)

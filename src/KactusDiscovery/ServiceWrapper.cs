@@ -1,0 +1,22 @@
+using System.ServiceModel;
+
+
+namespace KactusDiscovery
+{
+    /// <summary>
+    /// This builds the channel of the contract T to the application server. valueA is the server's
+    /// host name and valueB its port. The contract needs a session, so the binding is net.tcp.
+    /// </summary>
+  public class ServiceWrapper<T>
+  {
+      public T Channel { get; private set; }
+
+      public ServiceWrapper(string valueA, string valueB)
+      {
+          ChannelFactory<T> factory = new ChannelFactory<T>(new NetTcpBinding(SecurityMode.None),
+              new EndpointAddress("net.tcp://" + valueA + ":" + valueB + "/" + typeof(T).Name));
+          KnownTypesBehavior.Apply(factory.Endpoint.Contract);
+          Channel = factory.CreateChannel();
+      }
+  }
+}
