@@ -49,14 +49,12 @@ namespace AppServer
                 throw new FaultException(name + ": the session has not logged in");
         }
 
-        List<object> Records(string provider)
+        // Called with providers locked.
+        static List<object> Records(string provider)
         {
-            lock (providers)
-            {
-                if (!providers.ContainsKey(provider))
-                    providers[provider] = new List<object>();
-                return providers[provider];
-            }
+            if (!providers.ContainsKey(provider))
+                providers[provider] = new List<object>();
+            return providers[provider];
         }
 
         public int ProgramLogin(object[] pDataIN, out object[] pDataOUT, out string pStError)
@@ -77,8 +75,7 @@ namespace AppServer
         public object AS_ApplyUpdates(string ProviderName, object Delta, int MaxErrors, out int ErrorCount, ref object OwnerData)
         {
             Call("AS_ApplyUpdates", ProviderName, Delta, MaxErrors, OwnerData);
-            List<object> records = Records(ProviderName);
-            lock (providers) records.Add(Delta);
+            lock (providers) Records(ProviderName).Add(Delta);
             ErrorCount = 0;
             return null;
         }
@@ -86,9 +83,8 @@ namespace AppServer
         public object AS_GetRecords(string ProviderName, int Count, out int RecsOut, int Options, string CommandText, ref object[] Params, ref object OwnerData)
         {
             Call("AS_GetRecords", ProviderName, Count, Options, CommandText, Params, OwnerData);
-            List<object> records = Records(ProviderName);
             object[] result;
-            lock (providers) result = (Count == -1 ? records : records.Take(Count)).ToArray();
+            lock (providers) result = Records(ProviderName).Take(Count == -1 ? int.MaxValue : Count).ToArray();
             RecsOut = result.Length;
             return result;
         }
