@@ -66,8 +66,10 @@ namespace KIgLVariBD
       {
           g_valueA = valueA;
           g_valueB = valueB;
-          // Each call builds a new channel for the service. The previous channel is not closed
-          // here.
+          // Each call builds a new channel for the service. The previous channel is aborted
+          // first.
+          if (com != null)
+              ((ICommunicationObject)com).Abort();
           com = new ServiceWrapper<ServiceReference.IKIgLVariWCF>(valueA, valueB).Channel;
           ((ICommunicationObject)com).Faulted += OnChannelFaulted;
       }
@@ -102,14 +104,12 @@ namespace KIgLVariBD
               else
                   return result_c;
           }
-          catch (TimeoutException)
+          catch (TimeoutException ex)
           {
+              // The server may already have applied the delta, so it is not sent again: the
+              // channel is rebuilt and the timeout is reported with the fixed Message text.
               InicializaServer();
-              object result_d = (object)com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-              if (result_d == null)
-                  return System.DBNull.Value;
-              else
-                  return result_d;
+              throw new COMException(ex.GetType().FullName + Message);
           }
           catch (Exception ex)
           {

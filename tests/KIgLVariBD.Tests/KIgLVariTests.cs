@@ -192,6 +192,19 @@ namespace KIgLVariBD.Tests
         }
 
         [Fact]
+        public void AS_ApplyUpdates_reports_a_timeout_and_does_not_send_the_delta_again()
+        {
+            Login("ana");
+            object owner = "owner", param = "";
+            int errors, recs;
+            RestartServer();
+            COMException ex = Assert.Throws<COMException>(() => lvari.AS_ApplyUpdates("orders", new object[] { 1 }, 0, out errors, ref owner));
+            Assert.Contains("El tiempo de inactividad ha sido superado", ex.Message);
+            lvari.AS_ApplyUpdates("orders", new object[] { 2 }, 0, out errors, ref owner);
+            Assert.Equal(new object[] { new object[] { 2 } }, lvari.AS_GetRecords("orders", -1, out recs, 0, "", ref param, ref owner));
+        }
+
+        [Fact]
         public void A_reconnect_whose_login_is_refused_throws_the_error_text()
         {
             Login("");
