@@ -40,8 +40,8 @@ namespace KIgLVariBD
       /// The endpoint arguments are kept so that a reconnect can build the channel the same way
       /// Set_Appserver did.
       /// </summary>
-      private string g_valueA;
-      private string g_valueB;
+      private string g_host;
+      private string g_port;
 
       public KIgLVari()
       {                 
@@ -55,22 +55,22 @@ namespace KIgLVariBD
       /// </summary>
       private void InicializaServer()
       {
-          Set_Appserver(g_valueA, g_valueB);
+          Set_Appserver(g_host, g_port);
           if (ProgramLogin(g_data_in, out g_data_out, out g_Txterror) == 1)
           {
               throw new COMException(g_Txterror);
           }
       }
 
-      public void Set_Appserver(string valueA, string valueB)
+      public void Set_Appserver(string host, string port)
       {
-          g_valueA = valueA;
-          g_valueB = valueB;
+          g_host = host;
+          g_port = port;
           // Each call builds a new channel for the service. The previous channel is aborted
           // first.
           if (com != null)
               ((ICommunicationObject)com).Abort();
-          com = new ServiceWrapper<ServiceReference.IKIgLVariWCF>(valueA, valueB).Channel;
+          com = new ServiceWrapper<ServiceReference.IKIgLVariWCF>(host, port).Channel;
           ((ICommunicationObject)com).Faulted += OnChannelFaulted;
       }
       
