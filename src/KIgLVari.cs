@@ -81,13 +81,13 @@ namespace KIgLVariBD
           // and needs its own catch.
           try
           {
-              object result_a = (object)com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
+              object result = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
               // A null result is turned into DBNull so that the COM caller receives a Null
               // variant.
-              if (result_a == null)
+              if (result == null)
                   return System.DBNull.Value;
               else
-                  return result_a;
+                  return result;
           }
           catch (FaultException ex)
           {
@@ -98,11 +98,11 @@ namespace KIgLVariBD
               // Only one retry happens after a reconnect. An exception thrown inside this catch
               // block is not handled by the sibling catches, so it reaches the caller as it is.
               InicializaServer();
-              object result_c = (object)com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-              if (result_c == null)
+              object result = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
+              if (result == null)
                   return System.DBNull.Value;
               else
-                  return result_c;
+                  return result;
           }
           catch (TimeoutException ex)
           {
@@ -142,11 +142,11 @@ namespace KIgLVariBD
 
         try
         {
-          object result_a = (object)com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref caux, ref OwnerData);
+          object result = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref caux, ref OwnerData);
           // On return, Params is always reset to "". Any values the service wrote back into caux
           // are not passed to the caller.
           Params = "";
-          return result_a;
+          return result;
         }
         catch (FaultException ex)
         {
@@ -155,16 +155,16 @@ namespace KIgLVariBD
         catch (CommunicationException)
         {
             InicializaServer();
-            object result_c = (object)com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref caux, ref OwnerData);
+            object result = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref caux, ref OwnerData);
             Params = "";
-            return result_c;
+            return result;
         }
         catch (TimeoutException)
         {
             InicializaServer();
-            object result_d = (object)com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref caux, ref OwnerData);
+            object result = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref caux, ref OwnerData);
             Params = "";
-            return result_d;
+            return result;
         }
         catch (Exception ex)
         {
@@ -510,8 +510,7 @@ namespace KIgLVariBD
         try
         {
             object[] pDataINGen = (object[])pDataIN;
-            int vRetorno = com.GenerarRMT(pDataINGen);
-            return vRetorno; 
+            return com.GenerarRMT(pDataINGen);
         }
         catch (FaultException ex)
         {
