@@ -1,4 +1,4 @@
-// Does the COM client's part: creates KIgLVari, connects, logs in and calls each job once.
+// Does the COM client's part: creates KIgLVari, connects, logs in and calls each member once.
 // Usage: Client.exe <host> <port> <user> [item ...]
 using System;
 using System.Linq;
